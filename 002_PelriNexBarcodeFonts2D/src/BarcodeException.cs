@@ -2,8 +2,13 @@ using System;
 
 namespace PelriNex.BarcodeFonts2D
 {
-	public class BarcodeException : IDisposable
+	public class BarcodeException : Exception, IDisposable
 	{
+		public enum ErrorType
+		{
+			InvalidDataInDataStringStrictMode
+		}
+
 		private string m_message;
 
 		private int m_errorCode;
@@ -17,6 +22,11 @@ namespace PelriNex.BarcodeFonts2D
 		public BarcodeException(int errorCode)
 		{
 			m_errorCode = errorCode;
+		}
+
+		public BarcodeException(ErrorType errorType)
+		{
+			m_errorCode = (int)errorType;
 		}
 
 		/// <summary>

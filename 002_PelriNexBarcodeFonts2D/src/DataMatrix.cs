@@ -89,6 +89,7 @@ namespace PelriNex.BarcodeFonts2D {
         private int m_squareRect;
         private int m_prefix;
         private int nrow, ncol;
+        private int m_edfUnlatchAt = -1;
 
         private class SymbolAttributes
         {
@@ -150,7 +151,7 @@ namespace PelriNex.BarcodeFonts2D {
             }
             if (m_squareRect == 1)
             {
-                int numRows = (m_SymbolAttributesArray[m_index].DataRow + 2) * m_SymbolAttributesArray[m_index].DataRegionNumber;
+                int numRows = m_SymbolAttributesArray[m_index].DataRow + 2;
                 m_returnStringArr = new string[numRows];
                 for (i = 0; i < m_returnStringArr.Length; i++)
                     m_returnStringArr[i] = "";
@@ -1297,6 +1298,7 @@ namespace PelriNex.BarcodeFonts2D {
             int start;
             int end;
             int lengthPointer = 0;
+            int leftRunAt = -1;
             outputString = "";
             justSwitched = 0;
 
@@ -1345,9 +1347,10 @@ namespace PelriNex.BarcodeFonts2D {
                         else
                         {
                             int minEncodingMode = GetMinimumEncodingMode(counter, input, 0, ref numCharactersScanned);
-                            if (0 != minEncodingMode)
+                            if (0 != minEncodingMode && counter != leftRunAt)
                             {
                                 currentMode = minEncodingMode;
+                                input1 = "";
                                 counter--;
                                 justSwitched = 1;
                             }
@@ -1386,6 +1389,14 @@ namespace PelriNex.BarcodeFonts2D {
                                 counter--;
                                 break;
                             }
+                        }
+                        if (input[counter] > 127)
+                        {
+                            outputString = InsertString(outputString, encodeC40(input1, 2, ref lencodewords, outputString, ref currentMode));
+                            numCharactersScannedOver = 0;
+                            input1 = "";
+                            leftRunAt = counter--;
+                            break;
                         }
                         if (GetC40BasicSet(input[counter]) != -1)
                         {
@@ -1457,6 +1468,14 @@ namespace PelriNex.BarcodeFonts2D {
                                 counter--;
                                 break;
                             }
+                        }
+                        if (input[counter] > 127)
+                        {
+                            outputString = InsertString(outputString, encodeText(input1, 2, ref lencodewords, outputString, ref currentMode));
+                            numTextScannedOver = 0;
+                            input1 = "";
+                            leftRunAt = counter--;
+                            break;
                         }
                         if (GetTextBasicSet(input[counter]) != -1)
                         {
@@ -1534,6 +1553,14 @@ namespace PelriNex.BarcodeFonts2D {
                             numX12ScannedOver++;
                             input1 = input1.Insert(input1.Length, input.Substring(counter, 1));
                         }
+                        else
+                        {
+                            outputString = InsertString(outputString, encodeX12(input1, 2, ref lencodewords, outputString, ref currentMode));
+                            numX12ScannedOver = 0;
+                            input1 = "";
+                            leftRunAt = counter--;
+                            break;
+                        }
                         if (numX12ScannedOver - (numX12ScannedOver / 3) * 3 == 0 && numX12ScannedOver != 0)
                         {
                             if (counter + 1 != input.Length)
@@ -1588,6 +1615,7 @@ namespace PelriNex.BarcodeFonts2D {
                             if (4 != minEncodingMode)
                             {
                                 currentMode = minEncodingMode;
+                                m_edfUnlatchAt = outputString.Length;
                                 outputString = outputString.Insert(outputString.Length, Convert.ToString('|'));
                                 incrementLenCodewords(ref lencodewords, 1);
                                 justSwitched = 1;
@@ -1599,6 +1627,14 @@ namespace PelriNex.BarcodeFonts2D {
                         {
                             numEDFScannedOver++;
                             input1 = input1.Insert(input1.Length, input.Substring(counter, 1));
+                        }
+                        else
+                        {
+                            outputString = InsertString(outputString, encodeEDF(input1, 2, ref lencodewords, outputString, ref currentMode));
+                            numEDFScannedOver = 0;
+                            input1 = "";
+                            leftRunAt = counter--;
+                            break;
                         }
                         if (numEDFScannedOver % 4 == 0 && numEDFScannedOver != 0)
                         {
@@ -1684,6 +1720,13 @@ namespace PelriNex.BarcodeFonts2D {
             dumpWords(outputString);
 
             SetupGreaterEqualMatrix(lencodewords);
+            // With two or fewer codewords left after EDIFACT, a reader is back in ASCII: no unlatch there.
+            if (m_edfUnlatchAt >= m_SymbolAttributesArray[m_index].DataCodewords - 2)
+            {
+                outputString = outputString.Remove(m_edfUnlatchAt, 1);
+                lencodewords--;
+                SetupGreaterEqualMatrix(lencodewords);
+            }
             start = GetSymbolCharactersLeft(lencodewords);
             if (start > 0)
             {
@@ -2350,7 +2393,10 @@ namespace PelriNex.BarcodeFonts2D {
             {
                 SetupGreaterMatrix(lencodewords);
                 int symbolsLeft = GetSymbolCharactersLeft(lencodewords);
-                if (symbolsLeft == 2)
+                int basicCount = 0;
+                for (i = 0; i < input.Length; i++)
+                    if (GetTextBasicSet(input[i]) != -1) basicCount++;
+                if (symbolsLeft == 2 && 2 * input.Length - basicCount <= 3)
                 {
                     if (input.Length == 3 && GetTextBasicSet(input[0]) != -1 && GetTextBasicSet(input[1]) != -1 && GetTextBasicSet(input[2]) != -1)
                     {
@@ -2498,16 +2544,8 @@ namespace PelriNex.BarcodeFonts2D {
                 }
                 int asciiLength = 0;
                 output = EncodeAscii(input, ref asciiLength);
-                if (currentOutput[currentOutput.Length - 1] == 239)
-                {
-                    lencodewords += -1;
-                    currentOutput.Remove(currentOutput.Length - 1, 1);
-                }
-                else
-                {
-                    output = output.Insert(0, Convert.ToString('þ'));
-                    asciiLength++;
-                }
+                output = output.Insert(0, Convert.ToString('þ'));
+                asciiLength++;
                 incrementLenCodewords(ref lencodewords, asciiLength);
                 SetupGreaterEqualMatrix(lencodewords);
                 return output;
@@ -2516,16 +2554,8 @@ namespace PelriNex.BarcodeFonts2D {
             {
                 int asciiLength = 0;
                 output = EncodeAscii(input, ref asciiLength);
-                if (currentOutput[currentOutput.Length - 1] == 239)
-                {
-                    lencodewords += -1;
-                    currentOutput.Remove(currentOutput.Length - 1, 1);
-                }
-                else
-                {
-                    output = output.Insert(0, Convert.ToString('þ'));
-                    asciiLength++;
-                }
+                output = output.Insert(0, Convert.ToString('þ'));
+                asciiLength++;
                 incrementLenCodewords(ref lencodewords, asciiLength);
                 SetupGreaterEqualMatrix(lencodewords);
                 encodingMode = 0;
@@ -2652,16 +2682,8 @@ namespace PelriNex.BarcodeFonts2D {
                 }
                 int tempInt2 = 0;
                 output = EncodeAscii(input, ref tempInt2);
-                if (currentOutput[currentOutput.Length - 1] == 238)
-                {
-                    lencodewords += -1;
-                    currentOutput.Remove(currentOutput.Length - 1, 1);
-                }
-                else
-                {
-                    output = output.Insert(0, Convert.ToString('þ'));
-                    tempInt2++;
-                }
+                output = output.Insert(0, Convert.ToString('þ'));
+                tempInt2++;
                 incrementLenCodewords(ref lencodewords, tempInt2);
                 SetupGreaterEqualMatrix(lencodewords);
                 return output;
@@ -2670,16 +2692,8 @@ namespace PelriNex.BarcodeFonts2D {
             {
                 int asciiLength = 0;
                 output = EncodeAscii(input, ref asciiLength);
-                if (currentOutput[currentOutput.Length - 1] == 238)
-                {
-                    lencodewords += -1;
-                    currentOutput.Remove(currentOutput.Length - 1, 1);
-                }
-                else
-                {
-                    output = output.Insert(0, Convert.ToString('þ'));
-                    asciiLength++;
-                }
+                output = output.Insert(0, Convert.ToString('þ'));
+                asciiLength++;
                 incrementLenCodewords(ref lencodewords, asciiLength);
                 SetupGreaterEqualMatrix(lencodewords);
                 encodingMode = 0;
@@ -2772,6 +2786,7 @@ namespace PelriNex.BarcodeFonts2D {
                     char tempChar3 = (char)GetDecValue(sec3);
                     outputString = outputString.Insert(outputString.Length, Convert.ToString(tempChar3));
                     incrementLenCodewords(ref lencodewords, 3);
+                    m_edfUnlatchAt = currentOutput.Length + outputString.Length;
                     outputString = outputString.Insert(outputString.Length, Convert.ToString('|'));
                     incrementLenCodewords(ref lencodewords, 1);
                     SetupGreaterEqualMatrix(lencodewords);
@@ -2779,16 +2794,9 @@ namespace PelriNex.BarcodeFonts2D {
                 }
                 int asciiLength = 0;
                 outputString = EncodeAscii(input, ref asciiLength);
-                if (currentOutput[currentOutput.Length - 1] == 240)
-                {
-                    lencodewords += -1;
-                    currentOutput.Remove(currentOutput.Length - 1, 1);
-                }
-                else
-                {
-                    outputString = outputString.Insert(0, Convert.ToString('|'));
-                    asciiLength++;
-                }
+                m_edfUnlatchAt = currentOutput.Length;
+                outputString = outputString.Insert(0, Convert.ToString('|'));
+                asciiLength++;
                 incrementLenCodewords(ref lencodewords, asciiLength);
                 SetupGreaterEqualMatrix(lencodewords);
                 return outputString;
@@ -2797,16 +2805,9 @@ namespace PelriNex.BarcodeFonts2D {
             {
                 int asciiLength = 0;
                 outputString = EncodeAscii(input, ref asciiLength);
-                if (currentOutput[currentOutput.Length - 1] == 240)
-                {
-                    lencodewords += -1;
-                    currentOutput.Remove(currentOutput.Length - 1, 1);
-                }
-                else
-                {
-                    outputString = outputString.Insert(0, Convert.ToString('|'));
-                    asciiLength++;
-                }
+                m_edfUnlatchAt = currentOutput.Length;
+                outputString = outputString.Insert(0, Convert.ToString('|'));
+                asciiLength++;
                 incrementLenCodewords(ref lencodewords, asciiLength);
                 SetupGreaterEqualMatrix(lencodewords);
                 encodingMode = 0;
@@ -2896,7 +2897,10 @@ namespace PelriNex.BarcodeFonts2D {
             {
                 SetupGreaterMatrix(lencodewords);
                 int symbolsLeft = GetSymbolCharactersLeft(lencodewords);
-                if (symbolsLeft == 2)
+                int basicCount = 0;
+                for (i = 0; i < input.Length; i++)
+                    if (GetC40BasicSet(input[i]) != -1) basicCount++;
+                if (symbolsLeft == 2 && 2 * input.Length - basicCount <= 3)
                 {
                     if (input.Length == 3 && GetC40BasicSet(input[0]) != -1 && GetC40BasicSet(input[1]) != -1 && GetC40BasicSet(input[2]) != -1)
                     {
@@ -3044,16 +3048,8 @@ namespace PelriNex.BarcodeFonts2D {
                 }
                 int asciiLength = 0;
                 output = EncodeAscii(input, ref asciiLength);
-                if (currentOutput[currentOutput.Length - 1] == 230)
-                {
-                    lencodewords += -1;
-                    currentOutput.Remove(currentOutput.Length - 1, 1);
-                }
-                else
-                {
-                    output = output.Insert(0, Convert.ToString('þ'));
-                    asciiLength++;
-                }
+                output = output.Insert(0, Convert.ToString('þ'));
+                asciiLength++;
                 incrementLenCodewords(ref lencodewords, asciiLength);
                 SetupGreaterEqualMatrix(lencodewords);
                 return output;
@@ -3062,16 +3058,8 @@ namespace PelriNex.BarcodeFonts2D {
             {
                 int asciiLength = 0;
                 output = EncodeAscii(input, ref asciiLength);
-                if (currentOutput[currentOutput.Length - 1] == 230)
-                {
-                    lencodewords += -1;
-                    currentOutput.Remove(currentOutput.Length - 1, 1);
-                }
-                else
-                {
-                    output = output.Insert(0, Convert.ToString('þ'));
-                    asciiLength++;
-                }
+                output = output.Insert(0, Convert.ToString('þ'));
+                asciiLength++;
                 incrementLenCodewords(ref lencodewords, asciiLength);
                 SetupGreaterEqualMatrix(lencodewords);
                 encodingMode = 0;

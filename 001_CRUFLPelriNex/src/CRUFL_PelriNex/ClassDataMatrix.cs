@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using Net.PelriNex.BarcodeFontsStandard2D;
+using PelriNex.BarcodeFonts2D;
 
 namespace CRUFL_PelriNex
 {

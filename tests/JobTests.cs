@@ -2,6 +2,7 @@ using CRUFL_PelriNex;
 using Net.PelriNex;
 using PelriNex.BarcodeFonts2D;
 using Xunit;
+using ZXing.Common;
 
 namespace PelriNex.Tests
 {
@@ -74,10 +75,20 @@ namespace PelriNex.Tests
         [InlineData(@"C:\Program Files\App", 1)] // last characters that do not fit one group of three values
         [InlineData("&)N)ZTBG_,EG:,NTE", 0)] // no EDIFACT unlatch in the last two codewords
         [InlineData("*>*>*>*>*>*>*>*>a*>*>*> _BKZW%/G:G@\"ZGY6D?", 0)] // a character X12 or EDIFACT cannot hold leaves the run
-        [InlineData("Gr\u00fc\u00dfe aus M\u00fcnchen", 1)] // characters 128-255 leave a C40 or Text run
         public void MessagesReadBackExactly(string message, int squareRect)
         {
             Assert.Equal(message, SymbolReader.Read(new DataMatrix(message, squareRect, 0).Encode()));
+        }
+
+        [Fact]
+        public void ARunLeftBeforeItsFirstPairLeavesNoLatch()
+        {
+            // Characters 128-255 leave a C40 or Text run. Left at once, the run's latch goes: a latch directly
+            // followed by the unlatch 254 makes some readers take 254 as the start of a pair.
+            DecoderResult result = SymbolReader.Decode(new DataMatrix("Gr\u00fc\u00dfe aus M\u00fcnchen", 1, 0).Encode());
+            Assert.Equal("Gr\u00fc\u00dfe aus M\u00fcnchen", result.Text);
+            for (int i = 1; i < result.RawBytes.Length; i++)
+                Assert.False(result.RawBytes[i] == 254 && (result.RawBytes[i - 1] == 230 || result.RawBytes[i - 1] == 239 || result.RawBytes[i - 1] == 238));
         }
     }
 }

@@ -90,6 +90,8 @@ namespace PelriNex.BarcodeFonts2D {
         private int m_prefix;
         private int nrow, ncol;
         private int m_edfUnlatchAt = -1;
+        private int m_latchAt = -1;
+        private bool m_latchDropped;
 
         private class SymbolAttributes
         {
@@ -1373,6 +1375,7 @@ namespace PelriNex.BarcodeFonts2D {
                     case 1:
                         if (justSwitched == 1)
                         {
+                            m_latchAt = outputString.Length;
                             outputString = outputString.Insert(outputString.Length, Convert.ToString('æ'));
                             incrementLenCodewords(ref lencodewords, 1);
                             justSwitched = 0;
@@ -1452,6 +1455,7 @@ namespace PelriNex.BarcodeFonts2D {
                     case 2:
                         if (justSwitched == 1)
                         {
+                            m_latchAt = outputString.Length;
                             outputString = outputString.Insert(outputString.Length, Convert.ToString('ï'));
                             incrementLenCodewords(ref lencodewords, 1);
                             justSwitched = 0;
@@ -1531,6 +1535,7 @@ namespace PelriNex.BarcodeFonts2D {
                     case 3:
                         if (justSwitched == 1)
                         {
+                            m_latchAt = outputString.Length;
                             outputString = outputString.Insert(outputString.Length, Convert.ToString('î'));
                             incrementLenCodewords(ref lencodewords, 1);
                             justSwitched = 0;
@@ -1605,6 +1610,7 @@ namespace PelriNex.BarcodeFonts2D {
                     case 4:
                         if (justSwitched == 1)
                         {
+                            m_latchAt = outputString.Length;
                             outputString = outputString.Insert(outputString.Length, Convert.ToString('ð'));
                             incrementLenCodewords(ref lencodewords, 1);
                             justSwitched = 0;
@@ -1714,6 +1720,11 @@ namespace PelriNex.BarcodeFonts2D {
 
                     default:
                         break;
+                }
+                if (m_latchDropped)
+                {
+                    outputString = outputString.Remove(m_latchAt, 1);
+                    m_latchDropped = false;
                 }
             }
 
@@ -2544,8 +2555,16 @@ namespace PelriNex.BarcodeFonts2D {
                 }
                 int asciiLength = 0;
                 output = EncodeAscii(input, ref asciiLength);
-                output = output.Insert(0, Convert.ToString('þ'));
-                asciiLength++;
+                if (currentOutput.Length - 1 == m_latchAt)
+                {
+                    lencodewords += -1;
+                    m_latchDropped = true;
+                }
+                else
+                {
+                    output = output.Insert(0, Convert.ToString('þ'));
+                    asciiLength++;
+                }
                 incrementLenCodewords(ref lencodewords, asciiLength);
                 SetupGreaterEqualMatrix(lencodewords);
                 return output;
@@ -2554,8 +2573,16 @@ namespace PelriNex.BarcodeFonts2D {
             {
                 int asciiLength = 0;
                 output = EncodeAscii(input, ref asciiLength);
-                output = output.Insert(0, Convert.ToString('þ'));
-                asciiLength++;
+                if (currentOutput.Length - 1 == m_latchAt)
+                {
+                    lencodewords += -1;
+                    m_latchDropped = true;
+                }
+                else
+                {
+                    output = output.Insert(0, Convert.ToString('þ'));
+                    asciiLength++;
+                }
                 incrementLenCodewords(ref lencodewords, asciiLength);
                 SetupGreaterEqualMatrix(lencodewords);
                 encodingMode = 0;
@@ -2682,8 +2709,16 @@ namespace PelriNex.BarcodeFonts2D {
                 }
                 int tempInt2 = 0;
                 output = EncodeAscii(input, ref tempInt2);
-                output = output.Insert(0, Convert.ToString('þ'));
-                tempInt2++;
+                if (currentOutput.Length - 1 == m_latchAt)
+                {
+                    lencodewords += -1;
+                    m_latchDropped = true;
+                }
+                else
+                {
+                    output = output.Insert(0, Convert.ToString('þ'));
+                    tempInt2++;
+                }
                 incrementLenCodewords(ref lencodewords, tempInt2);
                 SetupGreaterEqualMatrix(lencodewords);
                 return output;
@@ -2692,8 +2727,16 @@ namespace PelriNex.BarcodeFonts2D {
             {
                 int asciiLength = 0;
                 output = EncodeAscii(input, ref asciiLength);
-                output = output.Insert(0, Convert.ToString('þ'));
-                asciiLength++;
+                if (currentOutput.Length - 1 == m_latchAt)
+                {
+                    lencodewords += -1;
+                    m_latchDropped = true;
+                }
+                else
+                {
+                    output = output.Insert(0, Convert.ToString('þ'));
+                    asciiLength++;
+                }
                 incrementLenCodewords(ref lencodewords, asciiLength);
                 SetupGreaterEqualMatrix(lencodewords);
                 encodingMode = 0;
@@ -2794,9 +2837,17 @@ namespace PelriNex.BarcodeFonts2D {
                 }
                 int asciiLength = 0;
                 outputString = EncodeAscii(input, ref asciiLength);
-                m_edfUnlatchAt = currentOutput.Length;
-                outputString = outputString.Insert(0, Convert.ToString('|'));
-                asciiLength++;
+                if (currentOutput.Length - 1 == m_latchAt)
+                {
+                    lencodewords += -1;
+                    m_latchDropped = true;
+                }
+                else
+                {
+                    m_edfUnlatchAt = currentOutput.Length;
+                    outputString = outputString.Insert(0, Convert.ToString('|'));
+                    asciiLength++;
+                }
                 incrementLenCodewords(ref lencodewords, asciiLength);
                 SetupGreaterEqualMatrix(lencodewords);
                 return outputString;
@@ -2805,9 +2856,17 @@ namespace PelriNex.BarcodeFonts2D {
             {
                 int asciiLength = 0;
                 outputString = EncodeAscii(input, ref asciiLength);
-                m_edfUnlatchAt = currentOutput.Length;
-                outputString = outputString.Insert(0, Convert.ToString('|'));
-                asciiLength++;
+                if (currentOutput.Length - 1 == m_latchAt)
+                {
+                    lencodewords += -1;
+                    m_latchDropped = true;
+                }
+                else
+                {
+                    m_edfUnlatchAt = currentOutput.Length;
+                    outputString = outputString.Insert(0, Convert.ToString('|'));
+                    asciiLength++;
+                }
                 incrementLenCodewords(ref lencodewords, asciiLength);
                 SetupGreaterEqualMatrix(lencodewords);
                 encodingMode = 0;
@@ -3048,8 +3107,16 @@ namespace PelriNex.BarcodeFonts2D {
                 }
                 int asciiLength = 0;
                 output = EncodeAscii(input, ref asciiLength);
-                output = output.Insert(0, Convert.ToString('þ'));
-                asciiLength++;
+                if (currentOutput.Length - 1 == m_latchAt)
+                {
+                    lencodewords += -1;
+                    m_latchDropped = true;
+                }
+                else
+                {
+                    output = output.Insert(0, Convert.ToString('þ'));
+                    asciiLength++;
+                }
                 incrementLenCodewords(ref lencodewords, asciiLength);
                 SetupGreaterEqualMatrix(lencodewords);
                 return output;
@@ -3058,8 +3125,16 @@ namespace PelriNex.BarcodeFonts2D {
             {
                 int asciiLength = 0;
                 output = EncodeAscii(input, ref asciiLength);
-                output = output.Insert(0, Convert.ToString('þ'));
-                asciiLength++;
+                if (currentOutput.Length - 1 == m_latchAt)
+                {
+                    lencodewords += -1;
+                    m_latchDropped = true;
+                }
+                else
+                {
+                    output = output.Insert(0, Convert.ToString('þ'));
+                    asciiLength++;
+                }
                 incrementLenCodewords(ref lencodewords, asciiLength);
                 SetupGreaterEqualMatrix(lencodewords);
                 encodingMode = 0;

@@ -71,7 +71,7 @@ namespace PelriNex.Tests
 
         [Theory]
         [InlineData("12ABCDEFGH", 0)] // digit pair not encoded again after leaving ASCII
-        [InlineData("0EHU3\r Q", 1)] // unlatch always written at the end of a run
+        [InlineData("0EHU3\r Q", 1)] // unlatch written after a pair whose last codeword has the latch's value
         [InlineData(@"C:\Program Files\App", 1)] // last characters that do not fit one group of three values
         [InlineData("&)N)ZTBG_,EG:,NTE", 0)] // no EDIFACT unlatch in the last two codewords
         [InlineData("*>*>*>*>*>*>*>*>a*>*>*> _BKZW%/G:G@\"ZGY6D?", 0)] // a character X12 or EDIFACT cannot hold leaves the run

@@ -1,3 +1,4 @@
+using System.Linq;
 using CRUFL_PelriNex;
 using Net.PelriNex;
 using PelriNex.BarcodeFonts2D;
@@ -36,6 +37,7 @@ namespace PelriNex.Tests
             Assert.Equal("000000", dataMatrix.Verify("", 0));
             Assert.Equal(3116, dataMatrix.Verify(new string('1', 4000), 0).Length);
 
+            Assert.Equal("AB\u00ffC", dataMatrix.Verify("AB\u00ffC", 1));
             var exception = Assert.Throws<BarcodeException>(() => dataMatrix.Verify("AB\u0100", 1));
             Assert.Equal((int)BarcodeException.ErrorType.InvalidDataInDataStringStrictMode, exception.GetErrorCode());
         }
@@ -81,12 +83,26 @@ namespace PelriNex.Tests
         }
 
         [Fact]
+        public void CharactersAbove127GoInBase256()
+        {
+            // One codeword each in Base 256, two in ASCII: 14 of them fit 18x18, not 22x22.
+            string run = "\u00c4\u00d6\u00dc\u00e4\u00f6\u00fc\u00df\u00c4\u00d6\u00dc\u00e4\u00f6\u00fc\u00df";
+            string fontString = new DataMatrix(run, 0, 0).Encode();
+            Assert.Equal(18, fontString.IndexOf('\n'));
+            Assert.Equal(run, SymbolReader.Read(fontString));
+            // A run that holds at least its first character, left for other data; and one of more than 249 bytes.
+            Assert.Equal("Paulo caf\u00e9 S\u00e3o \u00c4\u00d6\u00dc 12345678", SymbolReader.Read(new DataMatrix("Paulo caf\u00e9 S\u00e3o \u00c4\u00d6\u00dc 12345678", 0, 0).Encode()));
+            string longRun = string.Concat(Enumerable.Repeat(run, 20));
+            Assert.Equal(longRun, SymbolReader.Read(new DataMatrix(longRun, 0, 0).Encode()));
+        }
+
+        [Fact]
         public void ARunLeftBeforeItsFirstPairLeavesNoLatch()
         {
             // Characters 128-255 leave a C40 or Text run. Left at once, the run's latch goes: a latch directly
             // followed by the unlatch 254 makes some readers take 254 as the start of a pair.
-            DecoderResult result = SymbolReader.Decode(new DataMatrix("Gr\u00fc\u00dfe aus M\u00fcnchen", 1, 0).Encode());
-            Assert.Equal("Gr\u00fc\u00dfe aus M\u00fcnchen", result.Text);
+            DecoderResult result = SymbolReader.Decode(new DataMatrix("cr\u00e8me Hello", 1, 0).Encode());
+            Assert.Equal("cr\u00e8me Hello", result.Text);
             for (int i = 1; i < result.RawBytes.Length; i++)
                 Assert.False(result.RawBytes[i] == 254 && (result.RawBytes[i - 1] == 230 || result.RawBytes[i - 1] == 239 || result.RawBytes[i - 1] == 238));
         }

@@ -193,7 +193,7 @@ namespace PelriNex.BarcodeFonts2D {
                     if (input[j] > 255 || input[j] < 1)
                         throw new BarcodeException(BarcodeException.ErrorType.InvalidDataInDataStringStrictMode);
                 }
-                return m_clearString;
+                return input;
             }
             if (inputLength <= 0)
                 return m_clearString;
@@ -1694,12 +1694,10 @@ namespace PelriNex.BarcodeFonts2D {
                         }
                         int b256EncodingMode;
                         b256EncodingMode = GetMinimumEncodingMode(counter, input, 5, ref numCharactersScanned);
-                        if (5 != b256EncodingMode)
+                        if (5 != b256EncodingMode && outputString.Length - 1 != lengthPointer)
                         {
                             currentMode = b256EncodingMode;
-                            outputString = outputString.Insert(outputString.Length, Convert.ToString('þ'));
-                            incrementLenCodewords(ref lencodewords, 1);
-                            SetupLength(lengthPointer, outputString, ref lencodewords);
+                            SetupLength(lengthPointer, ref outputString, ref lencodewords);
                             justSwitched = 1;
                             counter--;
                         }
@@ -1708,13 +1706,13 @@ namespace PelriNex.BarcodeFonts2D {
                             string input2 = encodeB256(input.Substring(counter, 1), outputString.Length + 1);
                             outputString = InsertString(outputString, input2);
                             incrementLenCodewords(ref lencodewords, 1);
-                            outputString = outputString.Insert(outputString.Length, Convert.ToString('þ'));
-                            incrementLenCodewords(ref lencodewords, 1);
+                            SetupLength(lengthPointer, ref outputString, ref lencodewords);
                         }
                         else
                         {
-                            string input2 = encodeB256(input.Substring(counter, 1), outputString.Length);
+                            string input2 = encodeB256(input.Substring(counter, 1), outputString.Length + 1);
                             outputString = InsertString(outputString, input2);
+                            incrementLenCodewords(ref lencodewords, 1);
                         }
                         break;
 
@@ -1807,9 +1805,9 @@ namespace PelriNex.BarcodeFonts2D {
         private int StateRandomize255(int codeword, int position)
         {
             int i = codeword + position * 149 % 255 + 1;
-            if (i >= 0)
+            if (i <= 255)
                 return i;
-            return i + 256;
+            return i - 256;
         }
 
         private int StateRandomize253(int codeword, int position)
@@ -1846,7 +1844,7 @@ namespace PelriNex.BarcodeFonts2D {
                 int numCharsScanned = 0;
                 do
                 {
-                    sbyte sbyte0 = (sbyte)input[i];
+                    int sbyte0 = input[i];
                     if ((byte)(sbyte0 + 208) <= 9)
                         asciiNumbers += 0.5;
                     else if (sbyte0 > 127)
@@ -2125,7 +2123,7 @@ namespace PelriNex.BarcodeFonts2D {
                 var attrs = m_SymbolAttributesArray;
                 for (int i = 24; i < 30; i++)
                 {
-                    if (attrs[i].DataCodewords >= inputLength)
+                    if (attrs[i].DataCodewords > inputLength)
                     {
                         m_index = i;
                         return;
@@ -2287,23 +2285,26 @@ namespace PelriNex.BarcodeFonts2D {
             return returnString;
         }
 
-        private void SetupLength(int lengthPointer, string outputString, ref int lencodewords)
+        private void SetupLength(int lengthPointer, ref string outputString, ref int lencodewords)
         {
-            int lengthSection = outputString.Length - lengthPointer;
+            int lengthSection = outputString.Length - lengthPointer - 1;
             if (lengthSection > 0 && lengthSection <= 249)
             {
                 string s = outputString.Substring(0, lengthPointer);
                 int i1 = outputString.Length - s.Length;
-                s = outputString.Substring(0, lengthPointer) + (char)lengthSection + outputString.Substring(lengthPointer + 1, i1 - 1);
+                outputString = outputString.Substring(0, lengthPointer) + (char)StateRandomize255(lengthSection, lengthPointer + 1) + outputString.Substring(lengthPointer + 1, i1 - 1);
             }
             else if (lengthSection > 249 && lengthSection <= 1555)
             {
                 string s = outputString.Substring(0, lengthPointer);
                 int i = outputString.Length - s.Length;
                 int j = lengthSection / 250;
-                outputString = outputString.Substring(0, lengthPointer) + (char)(j + 249) + outputString.Substring(lengthPointer + 1, i - 1);
-                outputString.Insert(lengthPointer, Convert.ToString((char)(lengthSection - j * 250)));
+                outputString = outputString.Substring(0, lengthPointer) + (char)StateRandomize255(j + 249, lengthPointer + 1) + outputString.Substring(lengthPointer + 1, i - 1);
+                outputString = outputString.Insert(lengthPointer + 1, Convert.ToString((char)StateRandomize255(lengthSection - j * 250, lengthPointer + 2)));
                 incrementLenCodewords(ref lencodewords, 1);
+                // The second length codeword moves each byte one place on: randomize it again for its new place.
+                for (int k = lengthPointer + 2; k < outputString.Length; k++)
+                    outputString = outputString.Substring(0, k) + (char)((outputString[k] - k * 149 % 255 + (k + 1) * 149 % 255 + 256) % 256) + outputString.Substring(k + 1);
             }
         }
 
@@ -3179,10 +3180,10 @@ namespace PelriNex.BarcodeFonts2D {
             int num = (position * 149) % 255 + input[0] + 1;
             int newnum;
             string output = "";
-            if (num >= 0)
+            if (num <= 255)
                 newnum = num;
             else
-                newnum = num + 256;
+                newnum = num - 256;
             char ch = (char)newnum;
             return output.Insert(0, Convert.ToString(ch));
         }

@@ -2123,7 +2123,7 @@ namespace PelriNex.BarcodeFonts2D {
                 var attrs = m_SymbolAttributesArray;
                 for (int i = 24; i < 30; i++)
                 {
-                    if (attrs[i].DataCodewords > inputLength)
+                    if (attrs[i].DataCodewords >= inputLength)
                     {
                         m_index = i;
                         return;

@@ -1285,19 +1285,19 @@ namespace PelriNex.BarcodeFonts2D {
             int counter = 0;
             string input1 = "";
             int currentMode = 0;
-            int currentSwitches = 0;
-            int numCharactersScannedOver = 0;
+            int c40Switches = 0;
+            int numC40ScannedOver = 0;
             int numTextScannedOver = 0;
             int numX12ScannedOver = 0;
             int numEDFScannedOver = 0;
             string outputString;
             int numCharactersScanned = 0;
             int lencodewords = 0;
-            int encodingMode = 0;
+            int textSwitches = 0;
             int x12Switches = 0;
             int edfSwitches = 0;
             int justSwitched;
-            int start;
+            int symbolsLeft;
             int end;
             int lengthPointer = 0;
             int leftRunAt = -1;
@@ -1380,7 +1380,7 @@ namespace PelriNex.BarcodeFonts2D {
                             incrementLenCodewords(ref lencodewords, 1);
                             justSwitched = 0;
                         }
-                        else if (currentSwitches == 1)
+                        else if (c40Switches == 1)
                         {
                             int minEncodingMode = GetMinimumEncodingMode(counter, input, 1, ref numCharactersScanned);
                             if (1 != minEncodingMode)
@@ -1396,36 +1396,36 @@ namespace PelriNex.BarcodeFonts2D {
                         if (input[counter] > 127)
                         {
                             outputString = InsertString(outputString, encodeC40(input1, 2, ref lencodewords, outputString, ref currentMode));
-                            numCharactersScannedOver = 0;
+                            numC40ScannedOver = 0;
                             input1 = "";
                             leftRunAt = counter--;
                             break;
                         }
                         if (GetC40BasicSet(input[counter]) != -1)
                         {
-                            numCharactersScannedOver++;
+                            numC40ScannedOver++;
                             input1 = input1.Insert(input1.Length, input.Substring(counter, 1));
                         }
                         else
                         {
-                            numCharactersScannedOver += 2;
+                            numC40ScannedOver += 2;
                             input1 = input1.Insert(input1.Length, input.Substring(counter, 1));
                         }
-                        if (numCharactersScannedOver - (numCharactersScannedOver / 3) * 3 == 0 && numCharactersScannedOver != 0)
+                        if (numC40ScannedOver - (numC40ScannedOver / 3) * 3 == 0 && numC40ScannedOver != 0)
                         {
                             if (counter + 1 != input.Length)
                             {
                                 string s3 = encodeC40(input1, 0, ref lencodewords, outputString, ref currentMode);
-                                numCharactersScannedOver = 0;
-                                currentSwitches = 1;
+                                numC40ScannedOver = 0;
+                                c40Switches = 1;
                                 input1 = "";
                                 outputString = InsertString(outputString, s3);
                             }
                             else
                             {
                                 string s5 = encodeC40(input1, 3, ref lencodewords, outputString, ref currentMode);
-                                numCharactersScannedOver = 0;
-                                currentSwitches = 1;
+                                numC40ScannedOver = 0;
+                                c40Switches = 1;
                                 input1 = "";
                                 outputString = InsertString(outputString, s5);
                             }
@@ -1433,22 +1433,22 @@ namespace PelriNex.BarcodeFonts2D {
                         else if (counter + 1 == input.Length)
                         {
                             string s6 = encodeC40(input1, 1, ref lencodewords, outputString, ref currentMode);
-                            numCharactersScannedOver = 0;
-                            currentSwitches = 1;
+                            numC40ScannedOver = 0;
+                            c40Switches = 1;
                             input1 = "";
                             outputString = InsertString(outputString, s6);
                         }
                         else if (input1.Length >= numCharactersScanned)
                         {
                             string s4 = encodeC40(input1, 2, ref lencodewords, outputString, ref currentMode);
-                            numCharactersScannedOver = 0;
-                            currentSwitches = 1;
+                            numC40ScannedOver = 0;
+                            c40Switches = 1;
                             input1 = "";
                             outputString = InsertString(outputString, s4);
                         }
                         else
                         {
-                            currentSwitches = 0;
+                            c40Switches = 0;
                         }
                         break;
 
@@ -1460,7 +1460,7 @@ namespace PelriNex.BarcodeFonts2D {
                             incrementLenCodewords(ref lencodewords, 1);
                             justSwitched = 0;
                         }
-                        else if (encodingMode == 1)
+                        else if (textSwitches == 1)
                         {
                             int minEncodingMode = GetMinimumEncodingMode(counter, input, 2, ref numCharactersScanned);
                             if (2 != minEncodingMode)
@@ -1497,7 +1497,7 @@ namespace PelriNex.BarcodeFonts2D {
                             {
                                 string s2 = encodeText(input1, 0, ref lencodewords, outputString, ref currentMode);
                                 numTextScannedOver = 0;
-                                encodingMode = 1;
+                                textSwitches = 1;
                                 input1 = "";
                                 outputString = InsertString(outputString, s2);
                             }
@@ -1505,7 +1505,7 @@ namespace PelriNex.BarcodeFonts2D {
                             {
                                 string s8 = encodeText(input1, 3, ref lencodewords, outputString, ref currentMode);
                                 numTextScannedOver = 0;
-                                encodingMode = 1;
+                                textSwitches = 1;
                                 input1 = "";
                                 outputString = InsertString(outputString, s8);
                             }
@@ -1514,7 +1514,7 @@ namespace PelriNex.BarcodeFonts2D {
                         {
                             string s9 = encodeText(input1, 1, ref lencodewords, outputString, ref currentMode);
                             numTextScannedOver = 0;
-                            encodingMode = 1;
+                            textSwitches = 1;
                             input1 = "";
                             outputString = InsertString(outputString, s9);
                         }
@@ -1522,13 +1522,13 @@ namespace PelriNex.BarcodeFonts2D {
                         {
                             string s1 = encodeText(input1, 2, ref lencodewords, outputString, ref currentMode);
                             numTextScannedOver = 0;
-                            encodingMode = 1;
+                            textSwitches = 1;
                             input1 = "";
                             outputString = InsertString(outputString, s1);
                         }
                         else
                         {
-                            encodingMode = 0;
+                            textSwitches = 0;
                         }
                         break;
 
@@ -1736,13 +1736,13 @@ namespace PelriNex.BarcodeFonts2D {
                 lencodewords--;
                 SetupGreaterEqualMatrix(lencodewords);
             }
-            start = GetSymbolCharactersLeft(lencodewords);
-            if (start > 0)
+            symbolsLeft = GetSymbolCharactersLeft(lencodewords);
+            if (symbolsLeft > 0)
             {
-                incrementLenCodewords(ref lencodewords, start);
+                incrementLenCodewords(ref lencodewords, symbolsLeft);
                 end = outputString.Length;
-                outputString = pad(start, outputString);
-                if (start > 1)
+                outputString = pad(symbolsLeft, outputString);
+                if (symbolsLeft > 1)
                 {
                     int i = end + 1;
                     int l = outputString.Length - i;
@@ -1828,10 +1828,10 @@ namespace PelriNex.BarcodeFonts2D {
 
         private int GetMinimumEncodingMode(int counter, string input, int currentMode, ref int numCharactersScanned)
         {
-            double asciiNumbers = 0.0, c40 = 1.0, text = 1.0, x12 = 1.0, edf = 1.0, b256 = 1.25;
+            double ascii = 0.0, c40 = 1.0, text = 1.0, x12 = 1.0, edf = 1.0, b256 = 1.25;
             if (currentMode != 0)
             {
-                asciiNumbers = 1.0; c40 = 2.0; text = 2.0; x12 = 2.0; edf = 2.0; b256 = 2.25;
+                ascii = 1.0; c40 = 2.0; text = 2.0; x12 = 2.0; edf = 2.0; b256 = 2.25;
                 if (currentMode == 1)      c40 = 0.0;
                 else if (currentMode == 2) text = 0.0;
                 else if (currentMode == 3) x12 = 0.0;
@@ -1844,44 +1844,44 @@ namespace PelriNex.BarcodeFonts2D {
                 int numCharsScanned = 0;
                 do
                 {
-                    int sbyte0 = input[i];
-                    if ((byte)(sbyte0 + 208) <= 9)
-                        asciiNumbers += 0.5;
-                    else if (sbyte0 > 127)
-                        asciiNumbers = Math.Ceiling(asciiNumbers) + 2.0;
+                    int asciiValue = input[i];
+                    if ((byte)(asciiValue + 208) <= 9)
+                        ascii += 0.5;
+                    else if (asciiValue > 127)
+                        ascii = Math.Ceiling(ascii) + 2.0;
                     else
-                        asciiNumbers = Math.Ceiling(asciiNumbers) + 1.0;
-                    if (GetC40BasicSet(sbyte0) != -1) c40 += 0.6666666666666666;
-                    else if (sbyte0 > 127) c40 += 2.6666666666666665;
+                        ascii = Math.Ceiling(ascii) + 1.0;
+                    if (GetC40BasicSet(asciiValue) != -1) c40 += 0.6666666666666666;
+                    else if (asciiValue > 127) c40 += 2.6666666666666665;
                     else c40 += 1.3333333333333333;
-                    if (GetTextBasicSet(sbyte0) != -1) text += 0.6666666666666666;
-                    else if (sbyte0 > 127) text += 2.6666666666666665;
+                    if (GetTextBasicSet(asciiValue) != -1) text += 0.6666666666666666;
+                    else if (asciiValue > 127) text += 2.6666666666666665;
                     else text += 1.3333333333333333;
-                    if (GetX12Value(sbyte0) != -1) x12 += 0.6666666666666666;
-                    else if (sbyte0 > 127) x12 += 4.333333333333333;
+                    if (GetX12Value(asciiValue) != -1) x12 += 0.6666666666666666;
+                    else if (asciiValue > 127) x12 += 4.333333333333333;
                     else x12 += 3.3333333333333335;
-                    if (GetEDFBinary(sbyte0) != "") edf += 0.75;
-                    else if (sbyte0 > 127) edf += 4.25;
+                    if (GetEDFBinary(asciiValue) != "") edf += 0.75;
+                    else if (asciiValue > 127) edf += 4.25;
                     else edf += 3.25;
-                    if (sbyte0 != 232 && sbyte0 != 233 && sbyte0 != 234) b256 += 1.0;
+                    if (asciiValue != 232 && asciiValue != 233 && asciiValue != 234) b256 += 1.0;
                     else b256 += 4.0;
                     numCharactersScanned = numCharsScanned + 1;
                     if (numCharsScanned >= 3)
                     {
-                        double ascii2 = asciiNumbers + 1.0;
-                        if (ascii2 <= c40 && ascii2 <= text && ascii2 <= x12 && ascii2 <= edf && ascii2 <= b256)
+                        double asciiPlusOne = ascii + 1.0;
+                        if (asciiPlusOne <= c40 && asciiPlusOne <= text && asciiPlusOne <= x12 && asciiPlusOne <= edf && asciiPlusOne <= b256)
                             return 0;
-                        double in1 = b256 + 1.0;
-                        if (in1 <= asciiNumbers) return 5;
-                        if (in1 < c40 && in1 < text && in1 < x12 && in1 < edf) return 5;
-                        double x21 = edf + 1.0;
-                        if (x21 < c40 && x21 < text && x21 < x12 && x21 < asciiNumbers && x21 < b256) return 4;
-                        double in2 = text + 1.0;
-                        if (in2 < c40 && in2 < asciiNumbers && in2 < x12 && in2 < edf && in2 < b256) return 2;
-                        double in3 = x12 + 1.0;
-                        if (in3 < c40 && in3 < text && in3 < asciiNumbers && in3 < edf && in3 < b256) return 3;
-                        double in4 = c40 + 1.0;
-                        if (in4 < asciiNumbers && in4 < text && in4 < edf && in4 < b256)
+                        double b256PlusOne = b256 + 1.0;
+                        if (b256PlusOne <= ascii) return 5;
+                        if (b256PlusOne < c40 && b256PlusOne < text && b256PlusOne < x12 && b256PlusOne < edf) return 5;
+                        double edfPlusOne = edf + 1.0;
+                        if (edfPlusOne < c40 && edfPlusOne < text && edfPlusOne < x12 && edfPlusOne < ascii && edfPlusOne < b256) return 4;
+                        double textPlusOne = text + 1.0;
+                        if (textPlusOne < c40 && textPlusOne < ascii && textPlusOne < x12 && textPlusOne < edf && textPlusOne < b256) return 2;
+                        double x12PlusOne = x12 + 1.0;
+                        if (x12PlusOne < c40 && x12PlusOne < text && x12PlusOne < ascii && x12PlusOne < edf && x12PlusOne < b256) return 3;
+                        double c40PlusOne = c40 + 1.0;
+                        if (c40PlusOne < ascii && c40PlusOne < text && c40PlusOne < edf && c40PlusOne < b256)
                             return 1;
                     }
                     i++;
@@ -1889,21 +1889,21 @@ namespace PelriNex.BarcodeFonts2D {
                 }
                 while (i < input.Length);
             }
-            asciiNumbers = Math.Ceiling(asciiNumbers);
+            ascii = Math.Ceiling(ascii);
             c40 = Math.Ceiling(c40);
             text = Math.Ceiling(text);
             x12 = Math.Ceiling(x12);
             edf = Math.Ceiling(edf);
             b256 = Math.Ceiling(b256);
-            if (asciiNumbers <= c40 && asciiNumbers <= text && asciiNumbers <= x12 && asciiNumbers <= edf && asciiNumbers <= b256)
+            if (ascii <= c40 && ascii <= text && ascii <= x12 && ascii <= edf && ascii <= b256)
                 return 0;
-            if (b256 < x12 && b256 < c40 && b256 < text && b256 < edf && b256 < asciiNumbers)
+            if (b256 < x12 && b256 < c40 && b256 < text && b256 < edf && b256 < ascii)
                 return 5;
-            if (edf < x12 && edf < c40 && edf < text && edf < asciiNumbers && edf < b256)
+            if (edf < x12 && edf < c40 && edf < text && edf < ascii && edf < b256)
                 return 4;
-            if (text < x12 && text < c40 && text < asciiNumbers && text < edf && text < b256)
+            if (text < x12 && text < c40 && text < ascii && text < edf && text < b256)
                 return 2;
-            if (x12 < c40 && x12 < text && x12 < asciiNumbers && x12 < edf && x12 < b256)
+            if (x12 < c40 && x12 < text && x12 < ascii && x12 < edf && x12 < b256)
                 return 3;
             return 1;
         }

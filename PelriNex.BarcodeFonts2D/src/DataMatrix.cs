@@ -385,15 +385,12 @@ namespace PelriNex.BarcodeFonts2D {
                 nrow = m_SymbolAttributesArray[m_index].MappingRow;
                 ncol = m_SymbolAttributesArray[m_index].MappingCol;
                 m_inputString = output;
-                int nr = nrow;
-                if (nr >= 6 && (nr & 1) == 0)
+                if (nrow >= 6 && (nrow & 1) == 0)
                 {
-                    int nc = ncol;
-                    if (nc >= 6 && (nc & 1) == 0)
+                    if (ncol >= 6 && (ncol & 1) == 0)
                     {
-                        int size = nc * nr;
-                        xarray = new int[size];
-                        basearray = new int[size];
+                        xarray = new int[ncol * nrow];
+                        basearray = new int[ncol * nrow];
                         ecc200();
                     }
                 }
@@ -1273,10 +1270,8 @@ namespace PelriNex.BarcodeFonts2D {
         private int mult(int i, int j)
         {
             if (i == 0 || j == 0) return 0;
-            int k = gflog[i];
-            int l = gflog[j] + k;
-            int i1 = N;
-            if (l >= i1) l -= i1;
+            int l = gflog[i] + gflog[j];
+            if (l >= N) l -= N;
             return gfi[l];
         }
 
@@ -1335,14 +1330,12 @@ namespace PelriNex.BarcodeFonts2D {
                 switch (currentMode)
                 {
                     case 0:
-                        int k1;
                         if (counter < input.Length - 1 && input[counter] <= 57 && input[counter] >= 48 && input[counter + 1] <= 57 && input[counter + 1] >= 48)
                         {
                             input1 = "";
                             input1 = input1.Insert(input1.Length, input.Substring(counter, 1));
                             input1 = input1.Insert(input1.Length, input.Substring(counter + 1, 1));
-                            string s7 = EncodeAsciiNumber(input1);
-                            outputString = outputString.Insert(outputString.Length, s7);
+                            outputString = outputString.Insert(outputString.Length, EncodeAsciiNumber(input1));
                             counter++;
                             incrementLenCodewords(ref lencodewords, 1);
                         }
@@ -1358,9 +1351,8 @@ namespace PelriNex.BarcodeFonts2D {
                             }
                             else if (input[counter] > 127)
                             {
-                                k1 = input[counter] - 128 + 1;
                                 outputString = outputString.Insert(outputString.Length, Convert.ToString('ë'));
-                                outputString = outputString.Insert(outputString.Length, Convert.ToString((char)k1));
+                                outputString = outputString.Insert(outputString.Length, Convert.ToString((char)(input[counter] - 128 + 1)));
                                 incrementLenCodewords(ref lencodewords, 2);
                             }
                             else
@@ -1415,36 +1407,32 @@ namespace PelriNex.BarcodeFonts2D {
                         {
                             if (counter + 1 != input.Length)
                             {
-                                string s3 = encodeC40(input1, 0, ref lencodewords, outputString, ref currentMode);
+                                outputString = InsertString(outputString, encodeC40(input1, 0, ref lencodewords, outputString, ref currentMode));
                                 numC40ScannedOver = 0;
                                 c40Switches = 1;
                                 input1 = "";
-                                outputString = InsertString(outputString, s3);
                             }
                             else
                             {
-                                string s5 = encodeC40(input1, 3, ref lencodewords, outputString, ref currentMode);
+                                outputString = InsertString(outputString, encodeC40(input1, 3, ref lencodewords, outputString, ref currentMode));
                                 numC40ScannedOver = 0;
                                 c40Switches = 1;
                                 input1 = "";
-                                outputString = InsertString(outputString, s5);
                             }
                         }
                         else if (counter + 1 == input.Length)
                         {
-                            string s6 = encodeC40(input1, 1, ref lencodewords, outputString, ref currentMode);
+                            outputString = InsertString(outputString, encodeC40(input1, 1, ref lencodewords, outputString, ref currentMode));
                             numC40ScannedOver = 0;
                             c40Switches = 1;
                             input1 = "";
-                            outputString = InsertString(outputString, s6);
                         }
                         else if (input1.Length >= numCharactersScanned)
                         {
-                            string s4 = encodeC40(input1, 2, ref lencodewords, outputString, ref currentMode);
+                            outputString = InsertString(outputString, encodeC40(input1, 2, ref lencodewords, outputString, ref currentMode));
                             numC40ScannedOver = 0;
                             c40Switches = 1;
                             input1 = "";
-                            outputString = InsertString(outputString, s4);
                         }
                         else
                         {
@@ -1495,36 +1483,32 @@ namespace PelriNex.BarcodeFonts2D {
                         {
                             if (counter + 1 != input.Length)
                             {
-                                string s2 = encodeText(input1, 0, ref lencodewords, outputString, ref currentMode);
+                                outputString = InsertString(outputString, encodeText(input1, 0, ref lencodewords, outputString, ref currentMode));
                                 numTextScannedOver = 0;
                                 textSwitches = 1;
                                 input1 = "";
-                                outputString = InsertString(outputString, s2);
                             }
                             else
                             {
-                                string s8 = encodeText(input1, 3, ref lencodewords, outputString, ref currentMode);
+                                outputString = InsertString(outputString, encodeText(input1, 3, ref lencodewords, outputString, ref currentMode));
                                 numTextScannedOver = 0;
                                 textSwitches = 1;
                                 input1 = "";
-                                outputString = InsertString(outputString, s8);
                             }
                         }
                         else if (counter + 1 == input.Length)
                         {
-                            string s9 = encodeText(input1, 1, ref lencodewords, outputString, ref currentMode);
+                            outputString = InsertString(outputString, encodeText(input1, 1, ref lencodewords, outputString, ref currentMode));
                             numTextScannedOver = 0;
                             textSwitches = 1;
                             input1 = "";
-                            outputString = InsertString(outputString, s9);
                         }
                         else if (input1.Length >= numCharactersScanned)
                         {
-                            string s1 = encodeText(input1, 2, ref lencodewords, outputString, ref currentMode);
+                            outputString = InsertString(outputString, encodeText(input1, 2, ref lencodewords, outputString, ref currentMode));
                             numTextScannedOver = 0;
                             textSwitches = 1;
                             input1 = "";
-                            outputString = InsertString(outputString, s1);
                         }
                         else
                         {
@@ -1570,36 +1554,32 @@ namespace PelriNex.BarcodeFonts2D {
                         {
                             if (counter + 1 != input.Length)
                             {
-                                string s10 = encodeX12(input1, 0, ref lencodewords, outputString, ref currentMode);
+                                outputString = InsertString(outputString, encodeX12(input1, 0, ref lencodewords, outputString, ref currentMode));
                                 numX12ScannedOver = 0;
                                 x12Switches = 1;
                                 input1 = "";
-                                outputString = InsertString(outputString, s10);
                             }
                             else
                             {
-                                string s12 = encodeX12(input1, 3, ref lencodewords, outputString, ref currentMode);
+                                outputString = InsertString(outputString, encodeX12(input1, 3, ref lencodewords, outputString, ref currentMode));
                                 numX12ScannedOver = 0;
                                 x12Switches = 1;
                                 input1 = "";
-                                outputString = InsertString(outputString, s12);
                             }
                         }
                         else if (counter + 1 == input.Length)
                         {
-                            string s13 = encodeX12(input1, 1, ref lencodewords, outputString, ref currentMode);
+                            outputString = InsertString(outputString, encodeX12(input1, 1, ref lencodewords, outputString, ref currentMode));
                             numX12ScannedOver = 0;
                             x12Switches = 1;
                             input1 = "";
-                            outputString = InsertString(outputString, s13);
                         }
                         else if (input1.Length >= numCharactersScanned)
                         {
-                            string s11 = encodeX12(input1, 2, ref lencodewords, outputString, ref currentMode);
+                            outputString = InsertString(outputString, encodeX12(input1, 2, ref lencodewords, outputString, ref currentMode));
                             numX12ScannedOver = 0;
                             x12Switches = 1;
                             input1 = "";
-                            outputString = InsertString(outputString, s11);
                         }
                         else
                         {
@@ -1646,36 +1626,32 @@ namespace PelriNex.BarcodeFonts2D {
                         {
                             if (counter + 1 != input.Length)
                             {
-                                string s14 = encodeEDF(input1, 0, ref lencodewords, outputString, ref currentMode);
+                                outputString = InsertString(outputString, encodeEDF(input1, 0, ref lencodewords, outputString, ref currentMode));
                                 numEDFScannedOver = 0;
                                 edfSwitches = 1;
                                 input1 = "";
-                                outputString = InsertString(outputString, s14);
                             }
                             else
                             {
-                                string s16 = encodeEDF(input1, 3, ref lencodewords, outputString, ref currentMode);
+                                outputString = InsertString(outputString, encodeEDF(input1, 3, ref lencodewords, outputString, ref currentMode));
                                 numEDFScannedOver = 0;
                                 edfSwitches = 1;
                                 input1 = "";
-                                outputString = InsertString(outputString, s16);
                             }
                         }
                         else if (counter + 1 == input.Length)
                         {
-                            string s17 = encodeEDF(input1, 1, ref lencodewords, outputString, ref currentMode);
+                            outputString = InsertString(outputString, encodeEDF(input1, 1, ref lencodewords, outputString, ref currentMode));
                             numEDFScannedOver = 0;
                             edfSwitches = 1;
                             input1 = "";
-                            outputString = InsertString(outputString, s17);
                         }
                         else if (input1.Length >= numCharactersScanned)
                         {
-                            string s15 = encodeEDF(input1, 2, ref lencodewords, outputString, ref currentMode);
+                            outputString = InsertString(outputString, encodeEDF(input1, 2, ref lencodewords, outputString, ref currentMode));
                             numEDFScannedOver = 0;
                             edfSwitches = 1;
                             input1 = "";
-                            outputString = InsertString(outputString, s15);
                         }
                         else
                         {
@@ -1703,15 +1679,13 @@ namespace PelriNex.BarcodeFonts2D {
                         }
                         else if (counter + 1 == input.Length)
                         {
-                            string input2 = encodeB256(input.Substring(counter, 1), outputString.Length + 1);
-                            outputString = InsertString(outputString, input2);
+                            outputString = InsertString(outputString, encodeB256(input.Substring(counter, 1), outputString.Length + 1));
                             incrementLenCodewords(ref lencodewords, 1);
                             SetupLength(lengthPointer, ref outputString, ref lencodewords);
                         }
                         else
                         {
-                            string input2 = encodeB256(input.Substring(counter, 1), outputString.Length + 1);
-                            outputString = InsertString(outputString, input2);
+                            outputString = InsertString(outputString, encodeB256(input.Substring(counter, 1), outputString.Length + 1));
                             incrementLenCodewords(ref lencodewords, 1);
                         }
                         break;
@@ -1750,9 +1724,7 @@ namespace PelriNex.BarcodeFonts2D {
                     {
                         do
                         {
-                            string s = outputString.Substring(0, i);
-                            int k2 = outputString.Length - s.Length;
-                            outputString = outputString.Substring(0, i) + (char)StateRandomize253(129, i + 1) + outputString.Substring(i + 1, k2 - 1);
+                            outputString = outputString.Substring(0, i) + (char)StateRandomize253(129, i + 1) + outputString.Substring(i + 1);
                             i++;
                             l--;
                         } while (0 < l);
@@ -1765,15 +1737,14 @@ namespace PelriNex.BarcodeFonts2D {
         private void incrementLenCodewords(ref int lencodewords, int incrementValue)
         {
             lencodewords += incrementValue;
-            int j = lencodewords;
             if (m_squareRect == 0)
             {
-                if (j > 0x616)
+                if (lencodewords > 1558)
                     m_lengthExceeded = 1;
             }
             else
             {
-                if (j > 0x31)
+                if (lencodewords > 49)
                     m_lengthExceeded = 1;
             }
         }
@@ -1820,10 +1791,7 @@ namespace PelriNex.BarcodeFonts2D {
 
         private string EncodeAsciiNumber(string input)
         {
-            string output = "";
-            char ch = (char)(int.Parse(input) + 130);
-            string sasciinum = Convert.ToString(ch);
-            return output.Insert(output.Length, sasciinum);
+            return Convert.ToString((char)(int.Parse(input) + 130));
         }
 
         private int GetMinimumEncodingMode(int counter, string input, int currentMode, ref int numCharactersScanned)
@@ -2008,10 +1976,9 @@ namespace PelriNex.BarcodeFonts2D {
         private int GetEDFValue(int asciiValue)
         {
             string EDFCharacter = GetEDFBinary(asciiValue);
-            bool isValidEDFValue = true;
             int returnValue = -1;
-            if (EDFCharacter.Equals("") != isValidEDFValue)
-                returnValue = -returnValue;
+            if (!EDFCharacter.Equals(""))
+                returnValue = 1;
             return returnValue;
         }
 
@@ -2290,16 +2257,12 @@ namespace PelriNex.BarcodeFonts2D {
             int lengthSection = outputString.Length - lengthPointer - 1;
             if (lengthSection > 0 && lengthSection <= 249)
             {
-                string s = outputString.Substring(0, lengthPointer);
-                int i1 = outputString.Length - s.Length;
-                outputString = outputString.Substring(0, lengthPointer) + (char)StateRandomize255(lengthSection, lengthPointer + 1) + outputString.Substring(lengthPointer + 1, i1 - 1);
+                outputString = outputString.Substring(0, lengthPointer) + (char)StateRandomize255(lengthSection, lengthPointer + 1) + outputString.Substring(lengthPointer + 1);
             }
             else if (lengthSection > 249 && lengthSection <= 1555)
             {
-                string s = outputString.Substring(0, lengthPointer);
-                int i = outputString.Length - s.Length;
                 int j = lengthSection / 250;
-                outputString = outputString.Substring(0, lengthPointer) + (char)StateRandomize255(j + 249, lengthPointer + 1) + outputString.Substring(lengthPointer + 1, i - 1);
+                outputString = outputString.Substring(0, lengthPointer) + (char)StateRandomize255(j + 249, lengthPointer + 1) + outputString.Substring(lengthPointer + 1);
                 outputString = outputString.Insert(lengthPointer + 1, Convert.ToString((char)StateRandomize255(lengthSection - j * 250, lengthPointer + 2)));
                 incrementLenCodewords(ref lencodewords, 1);
                 // The second length codeword moves each byte one place on: randomize it again for its new place.
@@ -2365,15 +2328,14 @@ namespace PelriNex.BarcodeFonts2D {
                         output = output.Insert(output.Length, Convert.ToString((char)(tempInt3 % 256)));
                         tempxc = 0;
                         lencodewords += 2;
-                        int l = lencodewords;
                         if (m_squareRect == 0)
                         {
-                            if (l > 0x616)
+                            if (lencodewords > 1558)
                                 m_lengthExceeded = 1;
                         }
                         else
                         {
-                            if (l > 0x31)
+                            if (lencodewords > 49)
                                 m_lengthExceeded = 1;
                         }
                     }
@@ -2386,15 +2348,14 @@ namespace PelriNex.BarcodeFonts2D {
                         tempxc = 1;
                         textTemp[0] = textTemp[3];
                         lencodewords += 2;
-                        int i1 = lencodewords;
                         if (m_squareRect == 0)
                         {
-                            if (i1 > 0x616)
+                            if (lencodewords > 1558)
                                 m_lengthExceeded = 1;
                         }
                         else
                         {
-                            if (i1 > 0x31)
+                            if (lencodewords > 49)
                                 m_lengthExceeded = 1;
                         }
                     }
@@ -2630,15 +2591,14 @@ namespace PelriNex.BarcodeFonts2D {
                         output = output.Insert(output.Length, Convert.ToString((char)(value % 256)));
                         tempxc = 0;
                         lencodewords += 2;
-                        int k = lencodewords;
                         if (m_squareRect == 0)
                         {
-                            if (k > 0x616)
+                            if (lencodewords > 1558)
                                 m_lengthExceeded = 1;
                         }
                         else
                         {
-                            if (k > 0x31)
+                            if (lencodewords > 49)
                                 m_lengthExceeded = 1;
                         }
                     }
@@ -2690,15 +2650,14 @@ namespace PelriNex.BarcodeFonts2D {
                             output = output.Insert(output.Length, Convert.ToString((char)(value % 256)));
                             tempxc = 0;
                             lencodewords += 2;
-                            int k = lencodewords;
                             if (m_squareRect == 0)
                             {
-                                if (k > 0x616)
+                                if (lencodewords > 1558)
                                     m_lengthExceeded = 1;
                             }
                             else
                             {
-                                if (k > 0x31)
+                                if (lencodewords > 49)
                                     m_lengthExceeded = 1;
                             }
                         }
@@ -2770,15 +2729,14 @@ namespace PelriNex.BarcodeFonts2D {
                 char digit3 = (char)GetDecValue(sec3);
                 outputString = outputString.Insert(outputString.Length, Convert.ToString(digit3));
                 lencodewords += 3;
-                int j2 = lencodewords;
                 if (m_squareRect == 0)
                 {
-                    if (j2 > 0x616)
+                    if (lencodewords > 1558)
                         m_lengthExceeded = 1;
                 }
                 else
                 {
-                    if (j2 > 0x31)
+                    if (lencodewords > 49)
                         m_lengthExceeded = 1;
                 }
                 return outputString;
@@ -2917,15 +2875,14 @@ namespace PelriNex.BarcodeFonts2D {
                         output = output.Insert(output.Length, Convert.ToString((char)(tempInt3 % 256)));
                         tempxc = 0;
                         lencodewords += 2;
-                        int k2 = lencodewords;
                         if (m_squareRect == 0)
                         {
-                            if (k2 > 0x616)
+                            if (lencodewords > 1558)
                                 m_lengthExceeded = 1;
                         }
                         else
                         {
-                            if (k2 > 0x31)
+                            if (lencodewords > 49)
                                 m_lengthExceeded = 1;
                         }
                     }
@@ -2938,15 +2895,14 @@ namespace PelriNex.BarcodeFonts2D {
                         tempxc = 1;
                         c40Temp[0] = c40Temp[3];
                         lencodewords += 2;
-                        int l2 = lencodewords;
                         if (m_squareRect == 0)
                         {
-                            if (l2 > 0x616)
+                            if (lencodewords > 1558)
                                 m_lengthExceeded = 1;
                         }
                         else
                         {
-                            if (l2 > 0x31)
+                            if (lencodewords > 49)
                                 m_lengthExceeded = 1;
                         }
                     }
@@ -3156,11 +3112,7 @@ namespace PelriNex.BarcodeFonts2D {
                     input1 = "";
                     input1 = input1.Insert(input1.Length, input.Substring(i, 1));
                     input1 = input1.Insert(input1.Length, input.Substring(j, 1));
-                    string bs2 = "";
-                    char ch2;
-                    ch2 = (char)(int.Parse(input1) + 130);
-                    string s = bs2.Insert(bs2.Length, Convert.ToString(ch2));
-                    output = output.Insert(output.Length, s);
+                    output = output.Insert(output.Length, Convert.ToString((char)(int.Parse(input1) + 130)));
                     i++; j++;
                     codedLength++;
                 }
@@ -3179,13 +3131,11 @@ namespace PelriNex.BarcodeFonts2D {
         {
             int num = (position * 149) % 255 + input[0] + 1;
             int newnum;
-            string output = "";
             if (num <= 255)
                 newnum = num;
             else
                 newnum = num - 256;
-            char ch = (char)newnum;
-            return output.Insert(0, Convert.ToString(ch));
+            return Convert.ToString((char)newnum);
         }
 
         protected virtual void Dispose([System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool disposing)

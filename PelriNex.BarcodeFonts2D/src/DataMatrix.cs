@@ -2342,8 +2342,7 @@ namespace PelriNex.BarcodeFonts2D {
                     else if (tempxc == 4)
                     {
                         tempInt3 = textTemp[2] + (textTemp[0] * 40 + textTemp[1]) * 40 + 1;
-                        char tempChar = (char)(tempInt3 / 256);
-                        output = output.Insert(output.Length, Convert.ToString(tempChar));
+                        output = output.Insert(output.Length, Convert.ToString((char)(tempInt3 / 256)));
                         output = output.Insert(output.Length, Convert.ToString((char)(tempInt3 % 256)));
                         tempxc = 1;
                         textTemp[0] = textTemp[3];
@@ -2427,9 +2426,8 @@ namespace PelriNex.BarcodeFonts2D {
                     {
                         if (GetTextBasicSet(input[0]) != -1)
                         {
-                            char tempChar = (char)(input[0] + 1);
                             output = output.Insert(output.Length, Convert.ToString('þ'));
-                            output = output.Insert(output.Length, Convert.ToString(tempChar));
+                            output = output.Insert(output.Length, Convert.ToString((char)(input[0] + 1)));
                             incrementLenCodewords(ref lencodewords, 2);
                             return output;
                         }
@@ -2454,16 +2452,14 @@ namespace PelriNex.BarcodeFonts2D {
                         }
                     }
                     int value = tempCharacter4 + (tempCharacter6 * 40 + tempCharacter5) * 40 + 1;
-                    char digit2 = (char)(value / 256);
-                    output = output.Insert(output.Length, Convert.ToString(digit2));
+                    output = output.Insert(output.Length, Convert.ToString((char)(value / 256)));
                     output = output.Insert(output.Length, Convert.ToString((char)(value % 256)));
                     incrementLenCodewords(ref lencodewords, 2);
                     return output;
                 }
                 if (symbolsLeft == 1 && input.Length == 1)
                 {
-                    char tempChar = (char)(input[0] + 1);
-                    output = output.Insert(0, Convert.ToString(tempChar));
+                    output = output.Insert(0, Convert.ToString((char)(input[0] + 1)));
                     incrementLenCodewords(ref lencodewords, 1);
                     return output;
                 }
@@ -2607,13 +2603,11 @@ namespace PelriNex.BarcodeFonts2D {
             }
             if (mode == 1 || mode == 3)
             {
-                char digit2;
                 SetupGreaterMatrix(lencodewords);
                 int symbolsLeft = GetSymbolCharactersLeft(lencodewords);
                 if (symbolsLeft == 1 && input.Length == 1)
                 {
-                    char tempChar = (char)(input[0] + 1);
-                    output = output.Insert(0, Convert.ToString(tempChar));
+                    output = output.Insert(0, Convert.ToString((char)(input[0] + 1)));
                     incrementLenCodewords(ref lencodewords, 1);
                     return output;
                 }
@@ -2645,8 +2639,7 @@ namespace PelriNex.BarcodeFonts2D {
                         if (tempxc == 3)
                         {
                             int value = x12Temp[2] + (x12Temp[0] * 40 + x12Temp[1]) * 40 + 1;
-                            digit2 = (char)(value / 256);
-                            output = output.Insert(output.Length, Convert.ToString(digit2));
+                            output = output.Insert(output.Length, Convert.ToString((char)(value / 256)));
                             output = output.Insert(output.Length, Convert.ToString((char)(value % 256)));
                             tempxc = 0;
                             lencodewords += 2;
@@ -2722,12 +2715,9 @@ namespace PelriNex.BarcodeFonts2D {
                 string sec = outputString2.Substring(0, 8);
                 string sec2 = outputString2.Substring(8, 8);
                 string sec3 = outputString2.Substring(16, 8);
-                char digit1 = (char)GetDecValue(sec);
-                outputString = outputString.Insert(outputString.Length, Convert.ToString(digit1));
-                char digit2 = (char)GetDecValue(sec2);
-                outputString = outputString.Insert(outputString.Length, Convert.ToString(digit2));
-                char digit3 = (char)GetDecValue(sec3);
-                outputString = outputString.Insert(outputString.Length, Convert.ToString(digit3));
+                outputString = outputString.Insert(outputString.Length, Convert.ToString((char)GetDecValue(sec)));
+                outputString = outputString.Insert(outputString.Length, Convert.ToString((char)GetDecValue(sec2)));
+                outputString = outputString.Insert(outputString.Length, Convert.ToString((char)GetDecValue(sec3)));
                 lencodewords += 3;
                 if (m_squareRect == 0)
                 {
@@ -2749,11 +2739,9 @@ namespace PelriNex.BarcodeFonts2D {
                 {
                     if (input.Length == 2)
                     {
-                        char tempChar2 = (char)(input[1] + 1);
-                        outputString = outputString.Insert(0, Convert.ToString(tempChar2));
+                        outputString = outputString.Insert(0, Convert.ToString((char)(input[1] + 1)));
                         incrementLenCodewords(ref lencodewords, 1);
-                        char tempChar = (char)(input[0] + 1);
-                        outputString = outputString.Insert(0, Convert.ToString(tempChar));
+                        outputString = outputString.Insert(0, Convert.ToString((char)(input[0] + 1)));
                         incrementLenCodewords(ref lencodewords, 1);
                         return outputString;
                     }
@@ -2762,8 +2750,7 @@ namespace PelriNex.BarcodeFonts2D {
                 {
                     if (input.Length == 1)
                     {
-                        char tempChar = (char)(input[0] + 1);
-                        outputString = outputString.Insert(0, Convert.ToString(tempChar));
+                        outputString = outputString.Insert(0, Convert.ToString((char)(input[0] + 1)));
                         incrementLenCodewords(ref lencodewords, 1);
                         return outputString;
                     }
@@ -2781,12 +2768,9 @@ namespace PelriNex.BarcodeFonts2D {
                     string sec = outputString2.Substring(0, 8);
                     string sec2 = outputString2.Substring(8, 8);
                     string sec3 = outputString2.Substring(16, 8);
-                    char tempChar5 = (char)GetDecValue(sec);
-                    outputString = outputString.Insert(outputString.Length, Convert.ToString(tempChar5));
-                    char tempChar4 = (char)GetDecValue(sec2);
-                    outputString = outputString.Insert(outputString.Length, Convert.ToString(tempChar4));
-                    char tempChar3 = (char)GetDecValue(sec3);
-                    outputString = outputString.Insert(outputString.Length, Convert.ToString(tempChar3));
+                    outputString = outputString.Insert(outputString.Length, Convert.ToString((char)GetDecValue(sec)));
+                    outputString = outputString.Insert(outputString.Length, Convert.ToString((char)GetDecValue(sec2)));
+                    outputString = outputString.Insert(outputString.Length, Convert.ToString((char)GetDecValue(sec3)));
                     incrementLenCodewords(ref lencodewords, 3);
                     m_edfUnlatchAt = currentOutput.Length + outputString.Length;
                     outputString = outputString.Insert(outputString.Length, Convert.ToString('|'));
@@ -2889,8 +2873,7 @@ namespace PelriNex.BarcodeFonts2D {
                     else if (tempxc == 4)
                     {
                         tempInt3 = c40Temp[2] + (c40Temp[0] * 40 + c40Temp[1]) * 40 + 1;
-                        char tempChar = (char)(tempInt3 / 256);
-                        output = output.Insert(output.Length, Convert.ToString(tempChar));
+                        output = output.Insert(output.Length, Convert.ToString((char)(tempInt3 / 256)));
                         output = output.Insert(output.Length, Convert.ToString((char)(tempInt3 % 256)));
                         tempxc = 1;
                         c40Temp[0] = c40Temp[3];
@@ -2974,9 +2957,8 @@ namespace PelriNex.BarcodeFonts2D {
                     {
                         if (GetC40BasicSet(input[0]) != -1)
                         {
-                            char tempChar = (char)(input[0] + 1);
                             output = output.Insert(output.Length, Convert.ToString('þ'));
-                            output = output.Insert(output.Length, Convert.ToString(tempChar));
+                            output = output.Insert(output.Length, Convert.ToString((char)(input[0] + 1)));
                             incrementLenCodewords(ref lencodewords, 2);
                             return output;
                         }
@@ -3001,16 +2983,14 @@ namespace PelriNex.BarcodeFonts2D {
                         }
                     }
                     int value = tempCharacter4 + (tempCharacter6 * 40 + tempCharacter5) * 40 + 1;
-                    char digit2 = (char)(value / 256);
-                    output = output.Insert(output.Length, Convert.ToString(digit2));
+                    output = output.Insert(output.Length, Convert.ToString((char)(value / 256)));
                     output = output.Insert(output.Length, Convert.ToString((char)(value % 256)));
                     incrementLenCodewords(ref lencodewords, 2);
                     return output;
                 }
                 if (symbolsLeft == 1 && input.Length == 1)
                 {
-                    char tempChar = (char)(input[0] + 1);
-                    output = output.Insert(0, Convert.ToString(tempChar));
+                    output = output.Insert(0, Convert.ToString((char)(input[0] + 1)));
                     incrementLenCodewords(ref lencodewords, 1);
                     return output;
                 }

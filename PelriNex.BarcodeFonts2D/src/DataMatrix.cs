@@ -1212,17 +1212,17 @@ namespace PelriNex.BarcodeFonts2D {
             return returnString;
         }
 
-        private void calcRS(int[] ai, int i, int j)
+        private void calcRS(int[] data, int numDataCodeWords, int numErrorCodeWords)
         {
-            setpolynomial(j);
-            for (int k = i; k < j + i; k++)
-                ai[k] = 0;
-            for (int l = 0; l < i; l++)
+            setpolynomial(numErrorCodeWords);
+            for (int k = numDataCodeWords; k < numErrorCodeWords + numDataCodeWords; k++)
+                data[k] = 0;
+            for (int l = 0; l < numDataCodeWords; l++)
             {
-                short short1 = (short)(ai[l] ^ ai[i]);
-                for (int j1 = 0; j1 < j; j1++)
-                    ai[i + j1] = (short)(mult(short1, p[j1]) ^ ai[i + j1 + 1]);
-                ai[j + i - 1] = mult(short1, p[j - 1]);
+                int feedback = data[l] ^ data[numDataCodeWords];
+                for (int j1 = 0; j1 < numErrorCodeWords; j1++)
+                    data[numDataCodeWords + j1] = mult(feedback, p[j1]) ^ data[numDataCodeWords + j1 + 1];
+                data[numErrorCodeWords + numDataCodeWords - 1] = mult(feedback, p[numErrorCodeWords - 1]);
             }
         }
 

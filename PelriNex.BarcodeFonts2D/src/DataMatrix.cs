@@ -185,7 +185,6 @@ namespace PelriNex.BarcodeFonts2D {
         {
             string returnString;
             int j;
-            int inputLength = input.Length;
             if (strict == 1)
             {
                 for (j = 0; j < input.Length; j++)
@@ -195,7 +194,7 @@ namespace PelriNex.BarcodeFonts2D {
                 }
                 return input;
             }
-            if (inputLength <= 0)
+            if (input.Length <= 0)
                 return m_clearString;
             returnString = "";
             for (int subIndex = 0; subIndex < input.Length; subIndex++)
@@ -1204,8 +1203,7 @@ namespace PelriNex.BarcodeFonts2D {
             {
                 do
                 {
-                    char ch = (char)data[loop];
-                    returnString = returnString.Insert(returnString.Length, Convert.ToString(ch));
+                    returnString = returnString.Insert(returnString.Length, Convert.ToString((char)data[loop]));
                     loop++;
                 } while (loop < start);
             }
@@ -1357,8 +1355,7 @@ namespace PelriNex.BarcodeFonts2D {
                             }
                             else
                             {
-                                char ch = (char)(input[counter] + 1);
-                                outputString = outputString.Insert(outputString.Length, Convert.ToString(ch));
+                                outputString = outputString.Insert(outputString.Length, Convert.ToString((char)(input[counter] + 1)));
                                 incrementLenCodewords(ref lencodewords, 1);
                             }
                         }
@@ -1668,8 +1665,7 @@ namespace PelriNex.BarcodeFonts2D {
                             incrementLenCodewords(ref lencodewords, 2);
                             justSwitched = 0;
                         }
-                        int b256EncodingMode;
-                        b256EncodingMode = GetMinimumEncodingMode(counter, input, 5, ref numCharactersScanned);
+                        int b256EncodingMode = GetMinimumEncodingMode(counter, input, 5, ref numCharactersScanned);
                         if (5 != b256EncodingMode && outputString.Length - 1 != lengthPointer)
                         {
                             currentMode = b256EncodingMode;
@@ -2114,8 +2110,7 @@ namespace PelriNex.BarcodeFonts2D {
 
         private int GetSymbolCharactersLeft(int inputLength)
         {
-            int leftOver = m_SymbolAttributesArray[m_index].DataCodewords - inputLength;
-            return leftOver;
+            return m_SymbolAttributesArray[m_index].DataCodewords - inputLength;
         }
 
         private string UnInterleave(string dataInput, string errorInput, int index)
@@ -3098,8 +3093,7 @@ namespace PelriNex.BarcodeFonts2D {
                 }
                 else
                 {
-                    char ch = (char)(input[i] + 1);
-                    output = output.Insert(output.Length, Convert.ToString(ch));
+                    output = output.Insert(output.Length, Convert.ToString((char)(input[i] + 1)));
                     codedLength++;
                 }
                 i++; j++;

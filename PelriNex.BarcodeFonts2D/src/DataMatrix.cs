@@ -1400,7 +1400,7 @@ namespace PelriNex.BarcodeFonts2D {
                             numC40ScannedOver += 2;
                             input1 = input1.Insert(input1.Length, input.Substring(counter, 1));
                         }
-                        if (numC40ScannedOver - (numC40ScannedOver / 3) * 3 == 0 && numC40ScannedOver != 0)
+                        if (numC40ScannedOver % 3 == 0 && numC40ScannedOver != 0)
                         {
                             if (counter + 1 != input.Length)
                             {
@@ -1476,7 +1476,7 @@ namespace PelriNex.BarcodeFonts2D {
                             numTextScannedOver += 2;
                             input1 = input1.Insert(input1.Length, input.Substring(counter, 1));
                         }
-                        if (numTextScannedOver - (numTextScannedOver / 3) * 3 == 0 && numTextScannedOver != 0)
+                        if (numTextScannedOver % 3 == 0 && numTextScannedOver != 0)
                         {
                             if (counter + 1 != input.Length)
                             {
@@ -1547,7 +1547,7 @@ namespace PelriNex.BarcodeFonts2D {
                             leftRunAt = counter--;
                             break;
                         }
-                        if (numX12ScannedOver - (numX12ScannedOver / 3) * 3 == 0 && numX12ScannedOver != 0)
+                        if (numX12ScannedOver % 3 == 0 && numX12ScannedOver != 0)
                         {
                             if (counter + 1 != input.Length)
                             {
